@@ -62,12 +62,14 @@ public class EBoDController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs once: after the interval it pushes forward by the current x position, so the push grows
-    /// with distance travelled.
+    /// Runs for as long as the ball lives: after each interval it pushes forward by the current x
+    /// position, so the push grows with distance travelled.
     /// </summary>
     IEnumerator RampUpTheSpeed(float pushInterval) {
-        yield return new WaitForSeconds(pushInterval);
-        rb.AddForce(gameObject.transform.position.x, 0, 0);
+        while (true) {
+            yield return new WaitForSeconds(pushInterval);
+            rb.AddForce(gameObject.transform.position.x, 0, 0);
+        }
     }
 
   

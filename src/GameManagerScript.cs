@@ -169,6 +169,7 @@ public class GameManagerScript : MonoBehaviour {
             Time.timeScale = 0;
             gameOver = true;
             ShowMainMenu();
+            gameOverText.SetActive(true);
         }
     }
 
