@@ -66,7 +66,7 @@ public class GameManagerScript : MonoBehaviour {
         }
         
         /* Toggle the Menu by pressing esc */
-        if (Input.GetKeyDown(KeyCode.Escape)) {
+        if (Input.GetKeyDown(KeyCode.Escape) && !gameOver) {
             // Escape toggles both pause and the menu, while P pauses without showing any menu.
             if (isPaused) {
                 isPaused = false;
@@ -80,7 +80,7 @@ public class GameManagerScript : MonoBehaviour {
             }
         }
         
-        if (Input.GetKeyDown(KeyCode.P)) {
+        if (Input.GetKeyDown(KeyCode.P) && !gameOver) {
             
             if (!isPaused) {
                 Time.timeScale = 0;

@@ -116,6 +116,8 @@ public class GameTests {
         string lost = Play("click StartButton", "wait 23");
         Assert.Contains("time scale 0,", lost);
         Shows(lost, "MainMenuCanvas GameOverText ContinueButton");
+        Program.Command("esc");
+        Program.Command("esc");
         string continued = Program.Command("click ContinueButton");
         Assert.Contains("time scale 0,", continued);
         Shows(continued, "MainMenuCanvas GameOverText");
